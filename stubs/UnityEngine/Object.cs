@@ -166,8 +166,10 @@ namespace UnityEngine
                 behaviour.started = true;
                 Call(behaviour, "Start");
             }
+            // A coroutine started during Update is first resumed in the next frame.
+            var running = coroutines.ToArray();
             behaviours.ForEach(b => Call(b, "Update"));
-            foreach (var coroutine in coroutines.ToArray())
+            foreach (var coroutine in running)
             {
                 if (coroutine.owner.destroyed || !coroutine.routine.MoveNext())
                 {

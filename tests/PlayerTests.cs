@@ -1,34 +1,34 @@
 using UnityEngine;
-using UnityEngine.InputSystem;
 using Xunit;
 
 // The engine stand-in is static state.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class InputTests
+// Each test loads the example's scene and runs it through the stand-in loop.
+public class PlayerTests
 {
+    private const string Forward = "<Gamepad>/leftStick=0,1", Space = "<Keyboard>/space", Shift = "<Keyboard>/leftShift", C = "<Keyboard>/c";
+    private readonly playerController player = Example.LoadScene();
+
+    private Vector3 Position => player.transform.position;
+
+    private static void Run(int frames, params string[] controls) => Example.Run(frames, controls);
+
     [Fact]
     public void InputManagerReadsEachControlAndStaysTheOnlyInstance()
     {
-        EngineLoop.LoadScene();
-        var first = new GameObject("InputManager").AddComponent<InputManager>();
         var input = InputManager.Instance;
-        InputControls.Set("<Gamepad>/leftStick", new Vector2(0.5f, 1));
-        InputControls.Set("<Mouse>/delta", new Vector2(3, -2));
-        InputControls.Set("<Keyboard>/space", new Vector2(1, 0));
-        InputControls.Set("<Keyboard>/leftShift", new Vector2(1, 0));
-        InputControls.Set("<Keyboard>/c", new Vector2(1, 0));
-
+        Run(0, "<Gamepad>/leftStick=0.5,1", "<Mouse>/delta=3,-2", Space, Shift, C);
         Assert.Equal(new Vector2(0.5f, 1), input.GetPlayerMovement());
         Assert.Equal(new Vector2(3, -2), input.GetMouseDelta());
         Assert.True(input.PlayerJumpedThisFrame() && input.PlayerSprint() && input.PlayerCrouch());
-        EngineLoop.RunFrame(1 / 60f);
+        Run(1, Space, Shift, C);
         Assert.False(input.PlayerJumpedThisFrame() || input.PlayerCrouch());
         Assert.True(input.PlayerSprint());
         Assert.False(Cursor.visible);
 
         var second = new GameObject("InputManager").AddComponent<InputManager>();
         Assert.True(second.gameObject == null);
-        Assert.Same(first, InputManager.Instance);
+        Assert.Same(input, InputManager.Instance);
     }
 }
