@@ -81,12 +81,11 @@ public static class Example
     /// </summary>
     public static void Run(int frames, IEnumerable<string> controls)
     {
-        var values = controls.Select(c => c.Split('=')).Select(c => (path: c[0], value: c.Length == 1 ? "1" : c[1]))
-            .Select(c => (c.path, numbers: c.value.Split(',').Select(n => float.Parse(n, CultureInfo.InvariantCulture)).ToArray())).ToList();
         InputControls.ReleaseAll();
-        foreach (var (path, numbers) in values)
+        foreach (var control in controls.Select(c => c.Split('=')))
         {
-            InputControls.Set(path, new Vector2(numbers[0], numbers.Length > 1 ? numbers[1] : 0));
+            var numbers = (control.Length == 1 ? "1" : control[1]).Split(',').Select(n => float.Parse(n, CultureInfo.InvariantCulture)).ToArray();
+            InputControls.Set(control[0], new Vector2(numbers[0], numbers.Length > 1 ? numbers[1] : 0));
         }
         for (int i = 0; i < frames; i++)
         {
@@ -114,8 +113,9 @@ public static class Example
                 }
                 else
                 {
-                    Run(int.Parse(words[0]), words.Skip(1));
-                    frames += Math.Max(int.Parse(words[0]), 0);
+                    int count = int.Parse(words[0]);
+                    Run(count, words.Skip(1));
+                    frames += Math.Max(count, 0);
                 }
             }
             catch (Exception e) when (e is FormatException or OverflowException or IndexOutOfRangeException)

@@ -52,8 +52,9 @@ namespace Cinemachine
                     extension.InvokePostPipelineStageCallback(this, stage, ref state, Time.deltaTime);
                 }
             }
-            Camera.main.transform.position = state.RawPosition;
-            Camera.main.transform.rotation = state.RawOrientation;
+            var camera = Camera.main.transform;
+            camera.position = state.RawPosition;
+            camera.rotation = state.RawOrientation;
         }
     }
 }
