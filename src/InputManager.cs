@@ -82,6 +82,6 @@ public class InputManager : MonoBehaviour
 
     public void ChangeJumpBindingPath(string newBindingPath)
     {
-        playerControls.Player.Jump.ChangeBinding(newBindingPath);
+        playerControls.Player.Jump.ChangeBinding(0).WithPath(newBindingPath);
     }
 }

@@ -50,6 +50,20 @@ namespace UnityEngine.InputSystem
         // True in the frame in which the control goes from released to pressed.
         public bool triggered => enabled && InputControls.PressedThisFrame(path);
 
-        public void ChangeBinding(string path) => this.path = path;
+        // The binding at index (an action here has one), to change with WithPath.
+        public BindingSyntax ChangeBinding(int index) => new BindingSyntax(this);
+
+        public struct BindingSyntax
+        {
+            private readonly InputAction action;
+
+            internal BindingSyntax(InputAction action) => this.action = action;
+
+            public BindingSyntax WithPath(string path)
+            {
+                action.path = path;
+                return this;
+            }
+        }
     }
 }
