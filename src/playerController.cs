@@ -85,8 +85,8 @@ public class playerController : MonoBehaviour
         controller = GetComponent<CharacterController>();
         inputManager = InputManager.Instance;
         cameraTransform = Camera.main.transform;
-        cameraStartPos = transform.Find("cameraStartPos").position;
-        cameraTargetPos = transform.Find("cameraTargetPos").position;
+        cameraStartPos = transform.Find("cameraStartPos").localPosition;
+        cameraTargetPos = transform.Find("cameraTargetPos").localPosition;
 
         GameObject VCAM = GameObject.Find("CM vcamFps");
         POVextension = VCAM.GetComponent<CinemachinePOVextension>();
@@ -487,7 +487,7 @@ public class playerController : MonoBehaviour
 
         controller.height = targetHeight;
         controller.center = targetCenter;
-        cameraTransform.localPosition = cameraTargetPos;
+        followTransform.localPosition = isCrouching ? cameraStartPos : cameraTargetPos;
 
 
         // The state flips only after the animation finishes, so isCrouching describes the old pose

@@ -90,13 +90,15 @@ public class PlayerTests
     public void CrouchLowersTheControllerAndSlowsWalkingUntilPressedAgain()
     {
         var controller = player.GetComponent<CharacterController>();
+        var follow = player.transform.Find("follow");
+        player.transform.position = new Vector3(5, 0, 5);
         Run(1, C);
         Run(20);
         Assert.Equal(0.5f, controller.height);
         Assert.Equal(new Vector3(0, 0.5f, 0), controller.center);
-        Assert.True(player.transform.Find("follow").localPosition.y < 1.1f);
+        Assert.True(follow.localPosition.y < 1.1f && follow.localPosition.z == 0);
         Run(30, Forward, Shift);
-        Assert.Equal(1, Position.z, 3);
+        Assert.Equal(6, Position.z, 3);
         Run(1, C);
         Run(20);
         Assert.Equal(2, controller.height);
