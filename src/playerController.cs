@@ -184,7 +184,7 @@ public class playerController : MonoBehaviour
 
 
         // Actual move function
-        controller.Move((moveDirection + velocity) * Time.deltaTime * playerSpeed);
+        controller.Move((moveDirection * playerSpeed + velocity) * Time.deltaTime);
 
 
         // View movement

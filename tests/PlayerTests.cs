@@ -66,9 +66,9 @@ public class PlayerTests
     public void JumpRisesAndFallsBackToRestWithNoJumpInMidAir()
     {
         Run(1, Space);
-        Assert.Equal(2f * 4 / 60, Position.y, 3);
+        Assert.Equal(2f / 60, Position.y, 3);
         Assert.Equal(0.4f, player.gravityLerpSpeed);
-        Run(40);
+        Run(50);
         var height = Position.y;
         Run(1, Space);
         Assert.True(Position.y < height);
@@ -82,7 +82,7 @@ public class PlayerTests
     {
         Run(1, Forward, Shift);
         Run(1, Forward, Shift, Space);
-        Assert.Equal(2f / 1.5f * 8 / 60, Position.y, 3);
+        Assert.Equal(2f / 1.5f / 60, Position.y, 3);
         Assert.Equal(0.3f, player.gravityLerpSpeed);
     }
 
@@ -183,8 +183,9 @@ public class PlayerTests
     public void LandProfileOnTouchdownAfterAFallThenTheNormalOnes()
     {
         var controller = player.GetComponent<CharacterController>();
-        player.transform.position = new Vector3(0, 0, 9.9f);
-        for (int frame = 0; frame < 120 && (Position.y > -5 || !controller.isGrounded); frame++)
+        player.transform.position = new Vector3(0, 0, 9);
+        Run(1, Forward, Space);
+        for (int frame = 0; frame < 240 && (Position.y > -5 || !controller.isGrounded); frame++)
         {
             Run(1, Forward);
         }
