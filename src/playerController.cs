@@ -88,8 +88,7 @@ public class playerController : MonoBehaviour
         cameraStartPos = transform.Find("cameraStartPos").localPosition;
         cameraTargetPos = transform.Find("cameraTargetPos").localPosition;
 
-        GameObject VCAM = GameObject.Find("CM vcamFps");
-        POVextension = VCAM.GetComponent<CinemachinePOVextension>();
+        POVextension = GameObject.Find("CM vcamFps").GetComponent<CinemachinePOVextension>();
 
         virtualCamera = GameObject.Find("CM vcamFps").GetComponent<CinemachineVirtualCamera>();
 
