@@ -442,7 +442,7 @@ public class playerController : MonoBehaviour
     {
         // Standing up is cancelled when anything lies within 1 unit above the camera, so the
         // player stays crouched.
-        if (isCrouching && Physics.Raycast(cameraTransform.transform.position, Vector3.up, 1f))
+        if (isCrouching && Physics.Raycast(cameraTransform.position, Vector3.up, 1f))
         {
             yield break;
         }
